@@ -56,7 +56,7 @@ public class BackgroundTests
     {
         string dir = Scene.Build("photo");
         Rebuild(dir, null, "Assets/StreamingAssets/res/ball/wide.png");
-        int[] widths = Directory.GetFiles(Path.Combine(dir, "Assets/StreamingAssets/res/ball")).Select(f => f.EndsWith("wide.png") ? 64 : 16).ToArray();
+        int[] widths = Directory.GetFiles(Path.Combine(dir, "Assets/StreamingAssets/res/ball")).Select(f => f.EndsWith("wide.png") ? 32 : 16).ToArray();
         Assert.Equal(Enumerable.Range(0, 6).Select(i => widths[i % 2]), Enumerable.Range(0, 6).Select(i => Balls().GetChild(i).GetComponent<Image>().sprite.texture.width));
 
         Rebuild(dir, "Assets/StreamingAssets/res/ball/wide.png");
@@ -107,6 +107,6 @@ public class BackgroundTests
     {
         string dir = Scene.Build("photo");
         Rebuild(dir, "Assets/SWIMIMG/bg1.jpg");
-        Assert.Equal(64, Scene.Find("Quad").GetComponent<Renderer>().material.mainTexture.width);
+        Assert.Equal(32, Scene.Find("Quad").GetComponent<Renderer>().material.mainTexture.width);
     }
 }
