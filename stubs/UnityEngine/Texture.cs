@@ -146,8 +146,8 @@ namespace UnityEngine
 
         void Part(string disposition, string type, byte[] contents)
         {
-            string head = "--" + boundary + "\r\nContent-Disposition: " + disposition + "\r\n" + (type == null ? "" : "Content-Type: " + type + "\r\n") + "\r\n";
-            body.Write(Encoding.UTF8.GetBytes(head), 0, Encoding.UTF8.GetByteCount(head));
+            byte[] head = Encoding.UTF8.GetBytes("--" + boundary + "\r\nContent-Disposition: " + disposition + "\r\n" + (type == null ? "" : "Content-Type: " + type + "\r\n") + "\r\n");
+            body.Write(head, 0, head.Length);
             body.Write(contents, 0, contents.Length);
             body.Write(new byte[] { 13, 10 }, 0, 2);
         }

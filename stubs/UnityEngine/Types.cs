@@ -199,8 +199,16 @@ namespace UnityEngine
 
         public bool GetCharacterInfo(char ch, out CharacterInfo info, int size, FontStyle style)
         {
-            info = characterInfo.FirstOrDefault(c => c.index == ch);
-            return characterInfo.Any(c => c.index == ch);
+            foreach (CharacterInfo c in characterInfo)
+            {
+                if (c.index == ch)
+                {
+                    info = c;
+                    return true;
+                }
+            }
+            info = new CharacterInfo();
+            return false;
         }
     }
 
