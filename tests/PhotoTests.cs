@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using System.Text.RegularExpressions;
 using UnityEngine;
@@ -62,27 +63,36 @@ public class PhotoTests
         Scene.Run(0.2f);
         Assert.Equal("(0, 0, 0)", camera.YULAN.localPosition.ToString());
         Assert.Equal("3", camera.m_tdtext.text);
+        Screens.Command("b");
+        Scene.Run(0.1f);
+        Assert.Same(camera.CountDownPic[3], countDown.sprite);
         Scene.Run(4);
         Assert.Equal("0", camera.m_tdtext.text);
         Assert.Equal("(0, -1080, 0)", camera.YULAN.localPosition.ToString());
         Assert.True(camera.isac && Scene.Find("TakePictureButton").activeSelf && Scene.Find("m_string").activeSelf && Scene.Find("m_go").activeSelf);
         Assert.False(Scene.Find("ProgressBar").activeSelf);
+
+        Texture2D first = Scene.Get<Image>("PreViewPicture").sprite.texture;
+        Screens.Command("b");
+        Scene.Run(3.5f);
+        Assert.NotSame(first, Scene.Get<Image>("PreViewPicture").sprite.texture);
+        Assert.Throws<NullReferenceException>(() => first.GetPixel(0, 0));
     }
 
     [Fact]
-    public void DanMuStaysHiddenUnlessIsDanMuIsOne()
+    public void WhatTheConfigHidesStaysHiddenAfterThePreview()
     {
-        Scene.Build("photo", NoServer, "Time=0", "IsDanMu=0");
-        Screens.Command("click TakePictureButton");
+        Scene.Build("photo", NoServer, "Time=0", "IsDanMu=0", "LoadQR=2");
+        Screens.Command("b");
         Scene.Run(7);
-        Assert.True(Scene.Find("TakePictureButton").activeSelf);
-        Assert.False(Scene.Find("m_string").activeSelf || Scene.Find("m_go").activeSelf);
+        Assert.True(Scene.Get<CameraController>("CameraController").isac);
+        Assert.False(Scene.Find("TakePictureButton").activeSelf || Scene.Find("m_string").activeSelf || Scene.Find("m_go").activeSelf);
     }
 
     [Fact]
     public void AClickOnThePreviewWhileOutSlidesItBack()
     {
-        Scene.Build("photo", NoServer);
+        Scene.Build("photo", NoServer, "Time=3");
         CameraController camera = Scene.Get<CameraController>("CameraController");
         Screens.Command("b");
         Scene.Run(5.5f);
@@ -91,5 +101,7 @@ public class PhotoTests
         Scene.Run(1);
         Assert.Equal("(0, -1080, 0)", camera.YULAN.localPosition.ToString());
         Assert.True(camera.isac && Scene.Find("TakePictureButton").activeSelf);
+        Scene.Run(3);
+        Assert.Equal("(0, -1080, 0)", camera.YULAN.localPosition.ToString());
     }
 }

@@ -24,6 +24,7 @@ public class SettingsTests
         Screens.Command("type FontContent hello");
         Screens.Command("type WinHeightIF 720");
         Screens.Command("toggle TopMost");
+        Screens.Command("type backIF");
         Screens.Command("click SaveBtn");
         Assert.Equal("设置成功", Scene.Get<Text>("MessageBoxContent").text);
         UserSettingModel saved = XMLUtil.DesiralUserSettingModel(File.ReadAllText(file));
@@ -50,6 +51,26 @@ public class SettingsTests
         Assert.True(Scene.Find("MessageBox").activeSelf);
         Assert.Equal(message, Scene.Get<Text>("MessageBoxContent").text);
         Assert.Equal(before, File.ReadAllText(file));
+    }
+
+    [Fact]
+    public void ASaveOfTheSizeAloneKeepsTheOtherStoredValues()
+    {
+        string file = Path.Combine(Scene.Build("settings"), "UserSetting.xml");
+        Screens.Command("type WinWidthIF 1280");
+        Screens.Command("click SaveBtn");
+        UserSettingModel saved = XMLUtil.DesiralUserSettingModel(File.ReadAllText(file));
+        Assert.Equal(new object[] { 30, 5, 3f, 1280 }, new object[] { saved.FontSet.FontScale, saved.FontSet.FontFlowSpeed, saved.ImageSpeed, saved.WindowsSize.Width });
+    }
+
+    [Fact]
+    public void AFailedWriteIsNotShownAsSuccess()
+    {
+        string file = Path.Combine(Scene.Build("settings"), "UserSetting.xml");
+        File.Delete(file);
+        Directory.CreateDirectory(file);
+        Screens.Command("click SaveBtn");
+        Assert.Equal("设置失败", Scene.Get<Text>("MessageBoxContent").text);
     }
 
     [Fact]

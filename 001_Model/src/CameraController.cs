@@ -26,6 +26,8 @@ public class CameraController : MonoBehaviour {
     public GameObject m_string;
     public GameObject m_go;
     bool isIn;
+    Coroutine m_countdown;
+    Texture2D m_preview;
     public GameObject m_About;
     /// <summary>
     /// Replaced by the configured value in Start.
@@ -66,8 +68,8 @@ public class CameraController : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-        // The B key starts the same capture as the button.
-        if (Input.GetKeyDown(KeyCode.B))
+        // The B key starts the same capture as the button, unless one is under way (isac).
+        if (Input.GetKeyDown(KeyCode.B) && isac)
         {
             TakeAPicture();
         }
@@ -132,6 +134,12 @@ public class CameraController : MonoBehaviour {
         Texture2D tex = new Texture2D(width, height, TextureFormat.ARGB32, false);
         tex.ReadPixels(new Rect(0, 0, width, height), 0, 0);
         tex.Apply();
+        // The previous preview's texture is released before this one takes its place.
+        if (m_preview != null)
+        {
+            Destroy(m_preview);
+        }
+        m_preview = tex;
 
         Sprite sprite = Sprite.Create(tex, new Rect(0, 0, width, height), Vector2.zero);
         PreViewPicture.transform.GetComponent<Image>().sprite = sprite;
@@ -150,13 +158,14 @@ public class CameraController : MonoBehaviour {
             
             YULAN.DOPlayForward ();
             isIn = true;
-            StartCoroutine(TimeDowntwo());
+            m_countdown = StartCoroutine(TimeDowntwo());
         }
         else
         {
             YULAN.DOPlayBackwards ();
             isIn = false;
-            TakePictureButton.SetActive(true);
+            StopCoroutine(m_countdown);
+            TakePictureButton.SetActive(ToolReadInConfig.RedInLoadQR() != 2 && ToolReadInConfig.RedShaderScale() == 1f);
             if (ToolReadInConfig.RedInIsDanMu() == 1)
             { m_string.SetActive(true);
                 m_go.SetActive(true);

@@ -43,9 +43,11 @@ public class SilderSet : MonoBehaviour {
 
 		//设置数值
 		ShowFontSize.text = USManager.FontSet.FontScale.ToString();
-		// Only the labels get the stored values here; the sliders keep their scene values until
-		// moved, and Save stores the slider values.
+		// The sliders get the stored values too, before their listeners are added; Save stores the
+		// slider values.
 		ShowFontSpeed.text = USManager.FontSet.FontFlowSpeed.ToString();
+		FontSizeSlider.value = USManager.FontSet.FontScale;
+		FontSpeedSlider.value = USManager.FontSet.FontFlowSpeed;
 
 		//文本滑动条设置
 		FontSizeSlider.onValueChanged.AddListener(p => 
@@ -83,6 +85,7 @@ public class SilderSet : MonoBehaviour {
 
 		WinWidthIF.text = USManager.WindowsSize.Width.ToString();
 		WinHeightIF.text = USManager.WindowsSize.Height.ToString();
+		backIF.text = USManager.ImageSpeed.ToString();
 	}
 
 	// Update is called once per frame
@@ -135,10 +138,10 @@ public class SilderSet : MonoBehaviour {
 			}
 			
 			//写入配置文件
-			XMLUtil.SerialUserSettingModel(USManager);
+			bool saved = XMLUtil.SerialUserSettingModel(USManager);
 
-			//弹框提示设置成功
-			MessageBoxContent.text = "设置成功";
+			//弹框提示设置成功，写入失败时提示设置失败
+			MessageBoxContent.text = saved ? "设置成功" : "设置失败";
 			MessageBox.SetActive(true);
 		}
 	}

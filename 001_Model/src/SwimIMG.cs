@@ -69,7 +69,7 @@ public class SwimIMG : MonoBehaviour {
         if(LoadIndex == IMGPahtList.Count && IMGPahtList.Count > 0 && isFirst)                   //如果已经加载完了所有文件，并且加载的文件大于0
         {
             isFirst = false;
-            if (IMGPahtList.Count == 1)//加载的文件只有一张
+            if (BGList.Count == 1)//加载的文件只有一张
             {
                 firstIMG.GetComponent<Renderer>().material.mainTexture = BGList[ImageIndex];//设置创建的Image的material为加载好的文件
             }

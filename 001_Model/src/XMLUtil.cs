@@ -58,10 +58,10 @@ public static class XMLUtil {
     }
 
     /// <summary>
-    /// Overwrites UserSetting.xml in the parent folder of Application.dataPath; any exception is
-    /// swallowed, so a failed save gives the caller no signal.
+    /// Overwrites UserSetting.xml in the parent folder of Application.dataPath; returns false if
+    /// any exception stopped the write.
     /// </summary>
-    public static void SerialUserSettingModel(UserSettingModel usm)
+    public static bool SerialUserSettingModel(UserSettingModel usm)
     {
     	try
     	{
@@ -77,10 +77,13 @@ public static class XMLUtil {
             using (XmlWriter xmlWriter = XmlWriter.Create(fs, xmlWriterSettings))
             {
                 serializer.Serialize(xmlWriter, usm);
-                fs.Close();
             }
+            // Closed after the writer, whose Dispose flushes the stream.
+            fs.Close();
+            return true;
     	}
     	catch(Exception){}
+    	return false;
     }
 
 

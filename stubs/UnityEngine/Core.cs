@@ -11,12 +11,16 @@ namespace UnityEngine
     {
         public string name;
 
-        /// <summary>Takes effect at the end of the frame.</summary>
+        /// <summary>Takes effect at the end of the frame; a texture's pixels are dropped at once.</summary>
         public static void Destroy(Object obj)
         {
             if (obj is GameObject)
             {
                 Engine.destroyed.Add((GameObject)obj);
+            }
+            else if (obj is Texture2D)
+            {
+                ((Texture2D)obj).pixels = null;
             }
         }
 
@@ -148,6 +152,7 @@ namespace UnityEngine
         internal double due;
         internal int frame;
         internal bool endOfFrame;
+        internal bool stopped;
     }
 
     public class MonoBehaviour : Component
@@ -159,6 +164,12 @@ namespace UnityEngine
             Coroutine c = new Coroutine { routine = routine };
             Engine.Resume(c);
             return c;
+        }
+
+        public void StopCoroutine(Coroutine routine)
+        {
+            routine.stopped = true;
+            Engine.routines.Remove(routine);
         }
 
         public void InvokeRepeating(string methodName, float time, float repeatRate)
@@ -268,7 +279,7 @@ namespace UnityEngine
         {
             Run(() =>
             {
-                if (!c.routine.MoveNext())
+                if (!c.routine.MoveNext() || c.stopped)
                 {
                     return;
                 }

@@ -24,7 +24,7 @@ namespace UnityEngine
     /// <summary>Pixels run row by row from the bottom, as in Unity; images are encoded top row first.</summary>
     public class Texture2D : Texture
     {
-        Color[] pixels;
+        internal Color[] pixels;
 
         public Texture2D(int width, int height, TextureFormat format = TextureFormat.ARGB32, bool mipChain = true)
         {
