@@ -40,14 +40,14 @@ public class CameraController : MonoBehaviour {
         CStaticValue.State = ToolReadInConfig.ReadInState();
         m_timedown = ToolReadInConfig.ReadInTime();
 
-        if (ToolReadInConfig.RedIsBanQuan()==1) {
+        if (ToolReadInConfig.ReadInBanQuan()==1) {
             m_About.SetActive(true);
         } else
         {
             m_About.SetActive(false);
         }
 
-        if (ToolReadInConfig.RedInLoadQR() == 2|| ToolReadInConfig.RedShaderScale() !=1f)
+        if (ToolReadInConfig.ReadInLoadQR() == 2|| ToolReadInConfig.ReadInShaderScale() !=1f)
         {
             TakePictureButton.SetActive(false);
         }
@@ -165,8 +165,8 @@ public class CameraController : MonoBehaviour {
             YULAN.DOPlayBackwards ();
             isIn = false;
             StopCoroutine(m_countdown);
-            TakePictureButton.SetActive(ToolReadInConfig.RedInLoadQR() != 2 && ToolReadInConfig.RedShaderScale() == 1f);
-            if (ToolReadInConfig.RedInIsDanMu() == 1)
+            TakePictureButton.SetActive(ToolReadInConfig.ReadInLoadQR() != 2 && ToolReadInConfig.ReadInShaderScale() == 1f);
+            if (ToolReadInConfig.ReadInIsDanMu() == 1)
             { m_string.SetActive(true);
                 m_go.SetActive(true);
             }
@@ -286,7 +286,7 @@ public class CameraController : MonoBehaviour {
         // Share type 0 takes the second comma field, drops its last two characters and its first
         // seven; a 20-character field yields its characters 7 to 17. Fewer than two fields, or a
         // field under nine characters, throws.
-        if (ToolReadInConfig.RedInShareType() == 0)
+        if (ToolReadInConfig.ReadInShareType() == 0)
         {
             Debug.Log(message);
             string s = string.Empty;

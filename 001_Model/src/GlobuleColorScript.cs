@@ -98,7 +98,7 @@ public class GlobuleColorScript : MonoBehaviour {
 
         // Balls show only when all three config checks pass; their own children are hidden either
         // way.
-        if (ToolReadInConfig.ReadInhasBall() == 1 && ToolReadInConfig.RedShaderScale() == 1f && ToolReadInConfig.RedInHead() != 3)
+        if (ToolReadInConfig.ReadInHasBall() == 1 && ToolReadInConfig.ReadInShaderScale() == 1f && ToolReadInConfig.ReadInHead() != 3)
         {
             for (int i = 0; i < transform.childCount; i++)
             {

@@ -35,22 +35,22 @@ public static class ToolReadInConfig {
         return int.Parse(Read("Time"));
     }
 
-    public static int RedIsBanQuan()
+    public static int ReadInBanQuan()
     {
         return int.Parse(Read("BanQuan"));
     }
 
-    public static int RedInLoadQR()
+    public static int ReadInLoadQR()
     {
         return int.Parse(Read("LoadQR"));
     }
 
-    public static int RedInIsDanMu()
+    public static int ReadInIsDanMu()
     {
         return int.Parse(Read("IsDanMu"));
     }
 
-    public static int RedInShareType()
+    public static int ReadInShareType()
     {
         return int.Parse(Read("ShareType"));
     }
@@ -60,17 +60,17 @@ public static class ToolReadInConfig {
         return int.Parse(Read("BallNum"));
     }
 
-    public static int ReadInhasBall()
+    public static int ReadInHasBall()
     {
         return int.Parse(Read("hasBall"));
     }
 
-    public static int RedInHead()
+    public static int ReadInHead()
     {
         return int.Parse(Read("Head"));
     }
 
-    public static float RedShaderScale()
+    public static float ReadInShaderScale()
     {
         return float.Parse(Read("ShaderScale"), CultureInfo.InvariantCulture);
     }
