@@ -27,7 +27,7 @@ public class SettingsTests
         Screens.Command("type backIF");
         Screens.Command("click SaveBtn");
         Assert.Equal("设置成功", Scene.Get<Text>("MessageBoxContent").text);
-        UserSettingModel saved = XMLUtil.DesiralUserSettingModel(File.ReadAllText(file));
+        UserSettingModel saved = XMLUtil.DeserialUserSettingModel(File.ReadAllText(file));
         Assert.Equal(new object[] { 12, 3, "hello", 1f, 0.5f, 0f, true, true, 1920, 720, 1920, 720, 0.5f }, new object[] {
             saved.FontSet.FontScale, saved.FontSet.FontFlowSpeed, saved.FontSet.FontContent, saved.FontSet.FontColor.R, saved.FontSet.FontColor.G, saved.FontSet.FontColor.B,
             saved.WindowsTpye.NoBorder, saved.WindowsTpye.TopMost, saved.WindowsSize.Width, saved.WindowsSize.Height, saved.WindowsResolution.X, saved.WindowsResolution.Y, saved.ImageSpeed });
@@ -36,7 +36,7 @@ public class SettingsTests
         Assert.False(Scene.Find("MessageBox").activeSelf);
         Screens.Command("type backIF 2");
         Screens.Command("click SaveBtn");
-        Assert.Equal(2f, XMLUtil.DesiralUserSettingModel(File.ReadAllText(file)).ImageSpeed);
+        Assert.Equal(2f, XMLUtil.DeserialUserSettingModel(File.ReadAllText(file)).ImageSpeed);
     }
 
     [Theory]
@@ -59,7 +59,7 @@ public class SettingsTests
         string file = Path.Combine(Scene.Build("settings"), "UserSetting.xml");
         Screens.Command("type WinWidthIF 1280");
         Screens.Command("click SaveBtn");
-        UserSettingModel saved = XMLUtil.DesiralUserSettingModel(File.ReadAllText(file));
+        UserSettingModel saved = XMLUtil.DeserialUserSettingModel(File.ReadAllText(file));
         Assert.Equal(new object[] { 30, 5, 3f, 1280 }, new object[] { saved.FontSet.FontScale, saved.FontSet.FontFlowSpeed, saved.ImageSpeed, saved.WindowsSize.Width });
     }
 
@@ -82,11 +82,11 @@ public class SettingsTests
         Assert.Equal(1080, model.WindowsResolution.Y);
         File.Delete(file);
         XMLUtil.SerialUserSettingModel(model);
-        UserSettingModel back = XMLUtil.DesiralUserSettingModel(File.ReadAllText(file));
+        UserSettingModel back = XMLUtil.DeserialUserSettingModel(File.ReadAllText(file));
         Assert.Equal(new object[] { "欢迎光临", 30, 5, 0.5f, true, false, 1920, 1080, 3f }, new object[] {
             back.FontSet.FontContent, back.FontSet.FontScale, back.FontSet.FontFlowSpeed, back.FontSet.FontColor.G,
             back.WindowsTpye.NoBorder, back.WindowsTpye.TopMost, back.WindowsSize.Width, back.WindowsResolution.Y, back.ImageSpeed });
-        Assert.Null(XMLUtil.DesiralUserSettingModel("<UserSettingModel><FontSet>"));
+        Assert.Null(XMLUtil.DeserialUserSettingModel("<UserSettingModel><FontSet>"));
     }
 
     [Fact]

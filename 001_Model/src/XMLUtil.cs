@@ -20,13 +20,12 @@ public static class XMLUtil {
 	/// Returns null on any failure, including malformed XML or a type mismatch, so callers must
 	/// check for null.
 	/// </summary>
-	public static UserSettingModel DesiralUserSettingModel(string xmlString)
+	public static UserSettingModel DeserialUserSettingModel(string xmlString)
 	{
 		try
 		{ 
 			XmlSerializer serializer = new XmlSerializer(typeof(UserSettingModel));
 			MemoryStream ms = new MemoryStream(StringToUTF8ByteArray(xmlString));
-			XmlTextWriter xtr = new XmlTextWriter(ms, System.Text.Encoding.UTF8);
 			XmlReaderSettings readerSettings = new XmlReaderSettings();
 			// DTDs are refused and no external resource is resolved while reading.
 			readerSettings.ProhibitDtd = true;

@@ -31,7 +31,7 @@ namespace Assets.Scipts.Model
         void InitialUserSettingData()
         {
             // UserSetting.xml is read from the folder above Application.dataPath.
-            USM = XMLUtil.DesiralUserSettingModel(File.ReadAllText(Directory.GetParent(Application.dataPath).FullName + "\\UserSetting.xml"));
+            USM = XMLUtil.DeserialUserSettingModel(File.ReadAllText(Directory.GetParent(Application.dataPath).FullName + "\\UserSetting.xml"));
         }
 
     }
