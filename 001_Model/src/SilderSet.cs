@@ -25,7 +25,7 @@ public class SilderSet : MonoBehaviour {
 	public Toggle WithoutBorder;
 	public Toggle TopMost;
 
-	private UserSettingModel USManager;
+	private UserSettingModel USM;
 
 	public GameObject MessageBox;
 	public Button MessageBoxBtn;
@@ -39,15 +39,15 @@ public class SilderSet : MonoBehaviour {
 		MessageBox.SetActive(false);
 
 		//取得配置数据
-		USManager = UserSettingManager.Instance.USM;
+		USM = UserSettingManager.Instance.USM;
 
 		//设置数值
-		ShowFontSize.text = USManager.FontSet.FontScale.ToString();
+		ShowFontSize.text = USM.FontSet.FontScale.ToString();
 		// The sliders get the stored values too, before their listeners are added; Save stores the
 		// slider values.
-		ShowFontSpeed.text = USManager.FontSet.FontFlowSpeed.ToString();
-		FontSizeSlider.value = USManager.FontSet.FontScale;
-		FontSpeedSlider.value = USManager.FontSet.FontFlowSpeed;
+		ShowFontSpeed.text = USM.FontSet.FontFlowSpeed.ToString();
+		FontSizeSlider.value = USM.FontSet.FontScale;
+		FontSpeedSlider.value = USM.FontSet.FontFlowSpeed;
 
 		//文本滑动条设置
 		FontSizeSlider.onValueChanged.AddListener(p => 
@@ -73,19 +73,19 @@ public class SilderSet : MonoBehaviour {
 	    	}
 		);
 
-		FontContent.text = USManager.FontSet.FontContent;
+		FontContent.text = USM.FontSet.FontContent;
 		// Only RGB is kept; this constructor sets alpha to 1.
-		ShowIMG.color = new Color(USManager.FontSet.FontColor.R,USManager.FontSet.FontColor.G,USManager.FontSet.FontColor.B);
+		ShowIMG.color = new Color(USM.FontSet.FontColor.R,USM.FontSet.FontColor.G,USM.FontSet.FontColor.B);
 
 		SaveBtn.onClick.AddListener(Save);
 
 		//主题样式选项设置
-		WithoutBorder.isOn = USManager.WindowsTpye.NoBorder;
-		TopMost.isOn = USManager.WindowsTpye.TopMost;
+		WithoutBorder.isOn = USM.WindowsTpye.NoBorder;
+		TopMost.isOn = USM.WindowsTpye.TopMost;
 
-		WinWidthIF.text = USManager.WindowsSize.Width.ToString();
-		WinHeightIF.text = USManager.WindowsSize.Height.ToString();
-		backIF.text = USManager.ImageSpeed.ToString();
+		WinWidthIF.text = USM.WindowsSize.Width.ToString();
+		WinHeightIF.text = USM.WindowsSize.Height.ToString();
+		backIF.text = USM.ImageSpeed.ToString();
 	}
 
 	// Update is called once per frame
@@ -111,34 +111,34 @@ public class SilderSet : MonoBehaviour {
 		else
 		{
 			// The casts truncate, so a slider at 12.7 saves 12.
-			USManager.FontSet.FontScale = (int)FontSizeSlider.value;
-			USManager.FontSet.FontFlowSpeed = (int)FontSpeedSlider.value;
-			USManager.FontSet.FontContent = FontContent.text;
-			USManager.FontSet.FontColor = new FontColor(){ R = ShowIMG.color.r, G = ShowIMG.color.g, B = ShowIMG.color.b};
+			USM.FontSet.FontScale = (int)FontSizeSlider.value;
+			USM.FontSet.FontFlowSpeed = (int)FontSpeedSlider.value;
+			USM.FontSet.FontContent = FontContent.text;
+			USM.FontSet.FontColor = new FontColor(){ R = ShowIMG.color.r, G = ShowIMG.color.g, B = ShowIMG.color.b};
 
 			// Convert.ToInt32 throws on non-numeric text; by then the font fields above are
 			// already changed in the shared model, but the file is not written.
-			USManager.WindowsResolution = new WindowsResolution(){ X = System.Convert.ToInt32(WinWidthIF.text), Y = System.Convert.ToInt32(WinHeightIF.text)};
+			USM.WindowsResolution = new WindowsResolution(){ X = System.Convert.ToInt32(WinWidthIF.text), Y = System.Convert.ToInt32(WinHeightIF.text)};
 			// Resolution and size come from the same two fields, so they always match after a
 			// save.
-			USManager.WindowsSize = new WindowsSize(){ Width = System.Convert.ToInt32(WinWidthIF.text),Height = System.Convert.ToInt32(WinHeightIF.text)};
+			USM.WindowsSize = new WindowsSize(){ Width = System.Convert.ToInt32(WinWidthIF.text),Height = System.Convert.ToInt32(WinHeightIF.text)};
 
-			USManager.WindowsTpye.NoBorder = WithoutBorder.isOn;
-			USManager.WindowsTpye.TopMost = TopMost.isOn;
+			USM.WindowsTpye.NoBorder = WithoutBorder.isOn;
+			USM.WindowsTpye.TopMost = TopMost.isOn;
 
 			// Empty text falls back to 0.5; other text is parsed with the current culture and
 			// throws if it is not a number.
 			if(string.IsNullOrEmpty(backIF.text))
 			{
-				USManager.ImageSpeed = 0.5f;
+				USM.ImageSpeed = 0.5f;
 			}
 			else
 			{
-				USManager.ImageSpeed = System.Convert.ToSingle(backIF.text);
+				USM.ImageSpeed = System.Convert.ToSingle(backIF.text);
 			}
 			
 			//写入配置文件
-			bool saved = XMLUtil.SerialUserSettingModel(USManager);
+			bool saved = XMLUtil.SerialUserSettingModel(USM);
 
 			//弹框提示设置成功，写入失败时提示设置失败
 			MessageBoxContent.text = saved ? "设置成功" : "设置失败";
