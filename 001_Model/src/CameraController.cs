@@ -142,7 +142,7 @@ public class CameraController : MonoBehaviour {
         m_preview = tex;
 
         Sprite sprite = Sprite.Create(tex, new Rect(0, 0, width, height), Vector2.zero);
-        PreViewPicture.transform.GetComponent<Image>().sprite = sprite;
+        PreViewPicture.sprite = sprite;
         OnClick();
     }
 
@@ -158,7 +158,7 @@ public class CameraController : MonoBehaviour {
             
             YULAN.DOPlayForward ();
             isIn = true;
-            m_countdown = StartCoroutine(TimeDowntwo());
+            m_countdown = StartCoroutine(PreviewTimeDown());
         }
         else
         {
@@ -173,7 +173,7 @@ public class CameraController : MonoBehaviour {
             isac = true;
         }
     }
-    IEnumerator TimeDowntwo() {
+    IEnumerator PreviewTimeDown() {
         // Counts m_timedown down to 0 one second apart, so with 20 the preview stays about 21
         // seconds before closing.
         for (int i = m_timedown; i >=0; i--)
@@ -240,7 +240,7 @@ public class CameraController : MonoBehaviour {
             {
                 Debug.Log("upload is finish");
                 //这里直接处理一下
-                CStaticValue.QRPicPath = MessageDeal(w.data.ToString());
+                CStaticValue.QRPicPath = MessageDeal(w.data);
                 YULAN.GetComponent<TanKuang>().LoadQR();
             }
         }
@@ -271,7 +271,7 @@ public class CameraController : MonoBehaviour {
             else
             {
                 Debug.Log("upload is finish");
-                CStaticValue.QRPicPath = MessageDeal(w.data.ToString());
+                CStaticValue.QRPicPath = MessageDeal(w.data);
                 YULAN.GetComponent<TanKuang>().LoadQR();
             }
         }
@@ -291,7 +291,6 @@ public class CameraController : MonoBehaviour {
             Debug.Log(message);
             string s = string.Empty;
             string[] ss = message.Split(',');
-            char c = ':';
             s = ss[1];
             s = s.Substring(0, s.Length - 2);
             s = s.Substring(6);
