@@ -13,12 +13,12 @@ public class SwimIMG : MonoBehaviour {
     List<Texture> BGList;//加载的图片List
     int ImageIndex = 0;//加载的图片下标
     int LoadIndex = 0;//已加载完成的图片下标
-    List<string> IMGPahtList;//所有背景图片的路径
+    List<string> IMGPathList;//所有背景图片的路径
     private bool isFirst = true;
     // Use this for initialization
     void Start () {
         BGList = new List<Texture>();
-        IMGPahtList = new List<string>();
+        IMGPathList = new List<string>();
         float radfov = Camera.main.fieldOfView * .5f * Mathf.Deg2Rad;//角度转弧度
         float aspect = Camera.main.aspect;
         LoadIMG();
@@ -40,7 +40,7 @@ public class SwimIMG : MonoBehaviour {
         {
             if (Path.GetExtension(item).ToUpper() == ".JPG" || Path.GetExtension(item).ToUpper() == ".PNG")
             {
-                IMGPahtList.Add(item);//保存每一个文件
+                IMGPathList.Add(item);//保存每一个文件
                 StartCoroutine(Load(item));//加载文件（WWW加载）
             }
         }
@@ -66,7 +66,7 @@ public class SwimIMG : MonoBehaviour {
     // Update is called once per frame
     void Update () {
         // isFirst makes this run only once. With no images, nothing is ever shown.
-        if(LoadIndex == IMGPahtList.Count && IMGPahtList.Count > 0 && isFirst)                   //如果已经加载完了所有文件，并且加载的文件大于0
+        if(LoadIndex == IMGPathList.Count && IMGPathList.Count > 0 && isFirst)                   //如果已经加载完了所有文件，并且加载的文件大于0
         {
             isFirst = false;
             if (BGList.Count == 1)//加载的文件只有一张
